@@ -1,0 +1,7 @@
+namespace VALSAVIK
+{
+    internal interface ILanguage
+    {
+        void setLanguage(string zdroj_resource);
+    }
+}
