@@ -15,6 +15,7 @@ namespace VALSAVIK
     public class CLanguage
     {
         public static string[] languageAction = new string[] { "click" };
+        public enum eActionLanguage { eLanguageChange = 0 };
      
         public static string strItemMenuDefault = "Default";
         public event StringDelegat MessageEvent; // delegate event

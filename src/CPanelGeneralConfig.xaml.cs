@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using RedasCom;
+using Redas.All.ClassLibrary.Comunication;
 
 
 using System.Windows.Controls;

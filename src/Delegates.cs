@@ -1,4 +1,4 @@
-using Bralenor.All.ClassLibrary.Comunication.BralenorMeter;
+using Redas.All.ClassLibrary.Comunication;
 
 namespace VALSAVIK
 {
@@ -9,5 +9,5 @@ namespace VALSAVIK
     public delegate void ActionCom(eActionCom action, object param);
     public delegate void ActionFile(eActionFile action, string file);
     public delegate void ActionEnabled(eUsersControls from, bool povoleno);
-    public delegate void ActionResultData(STR_RESULT result);
+    public delegate void ActionResultData(RedasMeter.STR_RESULT result);
 }

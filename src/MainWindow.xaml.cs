@@ -194,7 +194,7 @@ namespace VALSAVIK
                 // An empty data folder is replaced with the temp directory in the stored
                 // configuration.
                 if (String.IsNullOrEmpty(data.value))
-                    Data.setValueGUI(CFiles.eGUI.lastDataFolder, CStatic.GetTempDir());
+                    Data.setValueGUI(CFiles.eGUI.lastDataFolder, CStatic.GetTempDir(), "vybrany Data Folder");
                 ((CPanelSetting)myUserControls[(int)Index.ePanelSetting]).setDataFolder(data.value);
             }
 

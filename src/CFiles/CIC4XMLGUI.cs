@@ -1,4 +1,4 @@
-using RedasCom;
+using Redas.All.ClassLibrary.Comunication;
 using System;
 using System.Collections.Generic;
 using System.IO;
