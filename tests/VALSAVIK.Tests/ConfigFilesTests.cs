@@ -36,6 +36,8 @@ namespace VALSAVIK.Tests
 
             Assert.Equal(CIC4XMLGUI.eTypeFile.eCfg, read.ETypeFile);
             Assert.Equal("4", read.getDataGUI(eGUI.lastTab).value);
+            // eGUI names the default keys, so setting one adds no key of its own.
+            Assert.Equal(7, read.getDataCfgIC4().Count);
             Assert.False(read.isSetBinary(eAllRegisters.CFG_INX, CFG_INX.BITS.OnInput2));
             Assert.True(read.isEqualDataIC4(cfg.getDataIC4()));
         }
