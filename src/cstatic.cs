@@ -254,7 +254,7 @@ internal static class CStatic
 
         public static int GetHexVal(char hex)
         {
-            return hex - (hex < ':' ? '0' : '7');
+            return hex - (hex < ':' ? '0' : (hex < 'a' ? '7' : 'W'));
         }
 
         private static byte[] StrToByteArray(string hex)

@@ -69,6 +69,16 @@ namespace VALSAVIK.Tests
         }
 
         [Fact]
+        public void AesMaskHexDigitsReadTheSameInEitherCase()
+        {
+            // The mask that the device keys are derived from passes the validator in either case.
+            Assert.Equal(9, CStatic.GetHexVal('9'));
+            Assert.Equal(15, CStatic.GetHexVal('F'));
+            Assert.Equal(15, CStatic.GetHexVal('f'));
+            Assert.Equal(10, CStatic.GetHexVal('a'));
+        }
+
+        [Fact]
         public void FlagOfAnotherRegisterThrows()
         {
             CIC4XMLGUI cfg = new CIC4XMLGUI(CIC4XMLGUI.eTypeFile.eCfg);
