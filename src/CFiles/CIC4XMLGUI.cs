@@ -284,7 +284,7 @@ namespace VALSAVIK.CFiles
                         File.Delete(file);
                     }
 
-                    XmlTextWriter xmlw = new XmlTextWriter(file, Encoding.UTF8);
+                    using XmlTextWriter xmlw = new XmlTextWriter(file, Encoding.UTF8);
                     xmlw.Formatting = Formatting.Indented;
 
                     xmlw.WriteStartDocument();
@@ -448,7 +448,7 @@ namespace VALSAVIK.CFiles
         public CXMLDataGUI getDataGUI(string name)
         {
 
-            if (!dataCfgIC4.ContainsKey(name))
+            if (dataCfgIC4 == null || !dataCfgIC4.ContainsKey(name))
             {
                 return null;
             }
@@ -613,9 +613,6 @@ namespace VALSAVIK.CFiles
                 // every other input can still reach its product with an integer divider.
                 maxCFGBasefrVal = initSpeedVal;
 
-                // set INFLT_name filter
-                dataIC4[CIC4ariables.getEnumAllRegistersFromstring("CFG_INFLT" + lastCh.ToString())].value = FLT_name_val.ToString();
-
                 // search max basefr in other divin
                 maxCFGBasefr(edListCFG_DIVIN, ref maxCFGBasefrVal);
 
@@ -680,6 +677,8 @@ namespace VALSAVIK.CFiles
 
                     // wite to data IC4
                     dataIC4[eAllRegisters.CFG_BASEFR].value = maxCFGBasefrVal.ToString();
+                    // set INFLT_name filter
+                    dataIC4[CIC4ariables.getEnumAllRegistersFromstring("CFG_INFLT" + lastCh.ToString())].value = FLT_name_val.ToString();
 
                     // write to IC all changes in CFG_DIV one by one 
                     foreach (var data in listCFG_DIVIN)
@@ -699,6 +698,7 @@ namespace VALSAVIK.CFiles
                     }
 
                     dataIC4[CIC4ariables.getEnumAllRegistersFromstring(ename.ToString())].value = exactDivindVal.ToString();
+                    dataIC4[CIC4ariables.getEnumAllRegistersFromstring("CFG_INFLT" + lastCh.ToString())].value = FLT_name_val.ToString();
                 }
                 return null;
             }
@@ -1584,7 +1584,7 @@ namespace VALSAVIK.CFiles
                 // it only applies to a cfg-type object.
                 if (resRAND)
                 {
-                    if (!dataCfgIC4.ContainsKey("maskCodeAES"))
+                    if (dataCfgIC4 == null || !dataCfgIC4.ContainsKey("maskCodeAES"))
                     {
                         if (errList == null)
                         {
