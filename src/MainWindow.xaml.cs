@@ -551,15 +551,16 @@ namespace VALSAVIK
                 {
                     try
                     {
-                        // A file that cannot be read is ignored, and the current data is shown
+                        // A file that cannot be read is reported, and the current data is shown
                         // again unchanged.
                         CFiles.CIC4XMLGUI fileData = new CFiles.CIC4XMLGUI(file);
                         // Opening a configuration copies all stored values, including GUI ones, so
                         // ViewDataGUI runs as well as ViewData.
                         dataCFG.copyDataAllIC4(fileData);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        System.Windows.MessageBox.Show(this, ex.Message);
                     }
                     ViewDataGUI(dataCFG);
                     ViewData(dataCFG.getDataIC4());
@@ -574,8 +575,9 @@ namespace VALSAVIK
                         // kept.
                         dataCFG.copyDataIC4(fileData.getDataIC4());
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        System.Windows.MessageBox.Show(this, ex.Message);
                     }
                     ViewData(dataCFG.getDataIC4());                    
                     return;
@@ -1310,11 +1312,10 @@ namespace VALSAVIK
                 try
                 {
                     // A null file means the default configuration path. A CException from
-                    // validation lets the user keep the window open. Other exception types are not
-                    // caught here.
+                    // validation, or a failed save, lets the user keep the window open.
                     saveCfg(null);
                 }
-                catch (CException ex)
+                catch (Exception ex)
                 {
                     System.Windows.MessageBoxResult mbr = System.Windows.MessageBox.Show(ex.Message + CStatic.strNewLine + CStatic.strNewLine + "Close application?", CStatic.getProductName(),System.Windows.MessageBoxButton.YesNo,System. Windows.MessageBoxImage.Question);
                     if (mbr == System.Windows.MessageBoxResult.No)
