@@ -85,7 +85,10 @@ namespace VALSAVIK
                 }
                 else
                     if (comboTmp.Items.Count > 0)
+                    {
+                        comboTmp.SelectedIndex = 0;
                         setCultureInfo(((Employeedata)comboTmp.Items[0]).Name);  
+                    }
             }
         }
 
