@@ -159,7 +159,7 @@ namespace VALSAVIK
             // user, so the checkbox always ends up in a defined state.
             if (!datacfg.tryValidValue(eAllRegisters.lastRandAESKey, value, out errO, inputDefaultAESRandom, eUsersControls.eError))
             {
-                System.Windows.MessageBox.Show(((CErrorBoolConvers)errO).ToString() + CStatic.strNewLine + "Change value to 'false'.");
+                System.Windows.MessageBox.Show(errO.ToString() + CStatic.strNewLine + "Change value to 'false'.");
                 value = "false";
             }
             if (bool.TryParse(value, out v))

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Dynamic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -214,7 +213,7 @@ namespace VALSAVIK
                 // can raise change events back into this window, and those must not run updateData
                 // on a half-filled form.
                 bStart = true; // kvuli prisobeni rovnou z tridy CIC4IDataGUI null hodnou - nema se propagovat
-                List<dynamic> errObjects = dataCFG.tryValidAllValues(listData);
+                List<object> errObjects = dataCFG.tryValidAllValues(listData);
                 if (errObjects != null && errObjects.Count > 0)
                 {
                     throw new CException(errObjects);
@@ -315,8 +314,8 @@ namespace VALSAVIK
         private void updateData()
         {
             String value;
-            dynamic errObject = null;
-            List<dynamic> errObjects = new List<dynamic>();
+            object errObject = null;
+            List<object> errObjects = new List<object>();
             value = ((CPanelGeneralConfig)myUserControls[(int)Index.ePanelGeneralConfig]).inputAES.Text;
             if (!dataCFG.tryValidValue(CFiles.eAllRegisters.CFG_AESKEY, value, out errObject, ((CPanelGeneralConfig)myUserControls[(int)Index.ePanelGeneralConfig]).inputAES, eUsersControls.ePanelGeneralConfig))
             {
@@ -334,7 +333,7 @@ namespace VALSAVIK
                 throw new CException(errObjects);
             }
            
-            Boolean toSet = ((CPanelGeneralConfig)myUserControls[(int)Index.ePanelGeneralConfig]).inputDefaultAESRandom.IsChecked == true ? true : false;
+            Boolean toSet = ((CPanelGeneralConfig)myUserControls[(int)Index.ePanelGeneralConfig]).inputDefaultAESRandom.IsChecked == true;
             
             dataCFG.setValue(CFiles.eAllRegisters.lastRandAESKey, toSet ? Boolean.TrueString : Boolean.FalseString, null, eUsersControls.ePanelSetting);
             // The stored key comes from the AESKey property, not directly from the text box.
@@ -791,7 +790,7 @@ namespace VALSAVIK
                 // The queue and the per-session state are reset so nothing from an earlier command
                 // is resent.
                 this.sekupeni_povelu.Clear();
-                List<dynamic> errObjects;
+                List<object> errObjects;
                 String coded = null; 
 
                 resetStrAll(ref this.str_app_all);
@@ -1178,7 +1177,7 @@ namespace VALSAVIK
                     return;
                 }
                 //ziskana data z radice - prerusit komunikaci-uspesne:
-                List<dynamic> errObjects = new List<dynamic>();
+                List<object> errObjects = new List<object>();
                 // Any success resets the failure counter, so retries count only consecutive
                 // failures.
                 if (result.result)

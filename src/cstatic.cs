@@ -88,13 +88,13 @@ internal static class CStatic
                     object o_ec = errs[i];
 
                     if (o_ec is CFiles.CErrorBoolConvers)
-                        ret += ((CFiles.CErrorBoolConvers)o_ec).ToString() + strNewLine;
+                        ret += o_ec.ToString() + strNewLine;
 
                     if (o_ec is CFiles.CErrorNumberConvers)
-                        ret += ((CFiles.CErrorNumberConvers)o_ec).ToString() + strNewLine;
+                        ret += o_ec.ToString() + strNewLine;
 
                     if (o_ec is CFiles.CErrorStringConvers)
-                        ret += ((CFiles.CErrorStringConvers)o_ec).ToString() + strNewLine;
+                        ret += o_ec.ToString() + strNewLine;
 
                     if (i == maxErr && i < errs.Count - 1)
                     {

@@ -14,7 +14,7 @@ namespace VALSAVIK.CFiles
 
             // Minutes in a day divided by draw, then by 365. With a draw of 1.0 this gives
             // 1440/365, about 3.95.
-            _dRoku =(double)(60* 24)/Consumption/365;
+            _dRoku =60* 24/Consumption/365;
         }
 
         double _dRoku;
@@ -35,7 +35,7 @@ namespace VALSAVIK.CFiles
 
                 // Integer division happens first: seconds per day over the period, truncated,
                 // times a per-broadcast cost. A period of 0 throws DivideByZeroException.
-                return (double)((24 * 60 * 60) / rep) * 0.00025;
+                return ((24 * 60 * 60) / rep) * 0.00025;
 
             }
             else { throw new Exception("Parse " + eAllRegisters.CFG_WMBPER.ToString()); }
@@ -103,7 +103,7 @@ namespace VALSAVIK.CFiles
                 uint pocet = uint.Parse(data.getData(eAllRegisters.CFG_BASEFR).value)*uint.Parse(data.getData(divin).value);
 
                 //vydtele mi to za sekundu milkaj 128.
-                float mA = (1.0f / ((float)pocet* 7.8125f)) * 1000;
+                float mA = (1.0f / (pocet* 7.8125f)) * 1000;
 
                 return mA*0.002;
                 
@@ -140,7 +140,7 @@ namespace VALSAVIK.CFiles
             { 
         
                 // A CFG_DIVNMR of 0 gives infinity; a non-numeric value throws FormatException.
-                return (1.0f/ (float)(uint.Parse(data.getData(eAllRegisters.CFG_DIVNMR).value))) *0.035;
+                return (1.0f/ uint.Parse(data.getData(eAllRegisters.CFG_DIVNMR).value)) *0.035;
             }
             else
             {

@@ -47,7 +47,7 @@ namespace VALSAVIK.CFiles
         /// </summary>
         public override string ToString()
         {
-            return name.ToString() + " error value:" + res + "    allowed " + eTyp.ToString() + " range length:<" + mindelka + ";" + maxdelka + ">";
+            return name + " error value:" + res + "    allowed " + eTyp.ToString() + " range length:<" + mindelka + ";" + maxdelka + ">";
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace VALSAVIK.CFiles
 
         public override string ToString()
         {
-            return name.ToString() + " error value:" + errValue + "    allowed range:" + bool.TrueString + " or " + bool.FalseString;
+            return name + " error value:" + errValue + "    allowed range:" + bool.TrueString + " or " + bool.FalseString;
         }
     }
 
@@ -122,10 +122,10 @@ namespace VALSAVIK.CFiles
             string strError;    
             if (long.Parse( Result) == 0)
             {
-                 strError = name.ToString() + " error value:" +  " outside" + "    allowed range:";
+                 strError = name + " error value:" +  " outside" + "    allowed range:";
             }else
             {
-                 strError = name.ToString() + " error value:" + Result + "    allowed range:";
+                 strError = name + " error value:" + Result + "    allowed range:";
             }
           
             // A non-null discrete list takes priority and the min and max are then left out; each

@@ -107,7 +107,7 @@ namespace VALSAVIK.CFiles
             this.dataIC4 = new Dictionary<eAllRegisters, CXMLData>();
             foreach (KeyValuePair<eAllRegisters, CXMLData> kam in IC4.dataIC4)
             {
-                dataIC4.Add(kam.Key, (CXMLData)new CXMLData(kam.Key, kam.Value.value, kam.Value.comment) );
+                dataIC4.Add(kam.Key, new CXMLData(kam.Key, kam.Value.value, kam.Value.comment) );
             }
 
         }
@@ -427,7 +427,7 @@ namespace VALSAVIK.CFiles
             }
             else
             {
-                dataCfgIC4.Add(key, (CXMLDataGUI)new CXMLDataGUI(key, value, comment.Length == 0 ? "nodef. comment" : comment));
+                dataCfgIC4.Add(key, new CXMLDataGUI(key, value, comment.Length == 0 ? "nodef. comment" : comment));
             }
 
             return true;
@@ -470,7 +470,7 @@ namespace VALSAVIK.CFiles
                     xmlw.WriteComment(pair.Value.comment);
 
                     xmlw.WriteStartElement("Register");
-                    xmlw.WriteAttributeString("name", ((string)(pair.Value.name)).ToString());
+                    xmlw.WriteAttributeString("name", pair.Value.name);
                     xmlw.WriteString(pair.Value.value);
 
                     xmlw.WriteEndElement();
@@ -493,7 +493,7 @@ namespace VALSAVIK.CFiles
                     xmlw.WriteComment(pair.Value.comment);
 
                     xmlw.WriteStartElement("Register");
-                    xmlw.WriteAttributeString("name", ((eAllRegisters)(pair.Value.Name)).ToString());
+                    xmlw.WriteAttributeString("name", pair.Value.Name.ToString());
                     xmlw.WriteString(pair.Value.value);
 
                     xmlw.WriteEndElement();
@@ -620,7 +620,7 @@ namespace VALSAVIK.CFiles
                 if (maxCFGBasefrVal < initSpeedVal)
                 {
 
-                    exactDivindVal = (ushort)((ushort)exactDivindVal * ((float)initSpeedVal / (float)maxCFGBasefrVal));
+                    exactDivindVal = (ushort)(exactDivindVal * ((float)initSpeedVal / maxCFGBasefrVal));
                 }
 
                 // I need down basefr
@@ -1131,7 +1131,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_RFUcc, (CXMLData)new CXMLData(eAllRegisters.CFG_RFUcc, value, dataIC4[eAllRegisters.CFG_RFUcc].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_RFUcc, new CXMLData(eAllRegisters.CFG_RFUcc, value, dataIC4[eAllRegisters.CFG_RFUcc].comment));
                 }
                 ib += 2 ;
 
@@ -1150,7 +1150,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_AESKEY, (CXMLData)new CXMLData(eAllRegisters.CFG_AESKEY, value, dataIC4[eAllRegisters.CFG_AESKEY].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_AESKEY, new CXMLData(eAllRegisters.CFG_AESKEY, value, dataIC4[eAllRegisters.CFG_AESKEY].comment));
                 }
                 ib += 16;
 
@@ -1166,7 +1166,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_WMBPER, (CXMLData)new CXMLData(eAllRegisters.CFG_WMBPER, value, dataIC4[eAllRegisters.CFG_WMBPER].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_WMBPER, new CXMLData(eAllRegisters.CFG_WMBPER, value, dataIC4[eAllRegisters.CFG_WMBPER].comment));
                 }
                 ib += 2;
 
@@ -1182,7 +1182,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_INSTME, (CXMLData)new CXMLData(eAllRegisters.CFG_INSTME, value, dataIC4[eAllRegisters.CFG_INSTME].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_INSTME, new CXMLData(eAllRegisters.CFG_INSTME, value, dataIC4[eAllRegisters.CFG_INSTME].comment));
                 }
                 ib += 2;
 
@@ -1198,7 +1198,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_SHORT, (CXMLData)new CXMLData(eAllRegisters.CFG_SHORT, value, dataIC4[eAllRegisters.CFG_SHORT].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_SHORT, new CXMLData(eAllRegisters.CFG_SHORT, value, dataIC4[eAllRegisters.CFG_SHORT].comment));
                 }
                 ib += 2;
 
@@ -1214,7 +1214,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_BREAK, (CXMLData)new CXMLData(eAllRegisters.CFG_BREAK, value, dataIC4[eAllRegisters.CFG_BREAK].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_BREAK, new CXMLData(eAllRegisters.CFG_BREAK, value, dataIC4[eAllRegisters.CFG_BREAK].comment));
                 }
                 ib += 2;
 
@@ -1231,7 +1231,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_Utamp, (CXMLData)new CXMLData(eAllRegisters.CFG_Utamp, value, dataIC4[eAllRegisters.CFG_Utamp].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_Utamp, new CXMLData(eAllRegisters.CFG_Utamp, value, dataIC4[eAllRegisters.CFG_Utamp].comment));
                 }
                 ib += 2;
                 
@@ -1247,7 +1247,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_TAMP, (CXMLData)new CXMLData(eAllRegisters.CFG_TAMP, value, dataIC4[eAllRegisters.CFG_TAMP].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_TAMP, new CXMLData(eAllRegisters.CFG_TAMP, value, dataIC4[eAllRegisters.CFG_TAMP].comment));
                 }
                 ib ++;
                 
@@ -1263,7 +1263,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_CHGBAT, (CXMLData)new CXMLData(eAllRegisters.CFG_CHGBAT, value, dataIC4[eAllRegisters.CFG_CHGBAT].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_CHGBAT, new CXMLData(eAllRegisters.CFG_CHGBAT, value, dataIC4[eAllRegisters.CFG_CHGBAT].comment));
                 }
                 ib ++;
 
@@ -1279,7 +1279,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_BASEFR, (CXMLData)new CXMLData(eAllRegisters.CFG_BASEFR, value, dataIC4[eAllRegisters.CFG_BASEFR].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_BASEFR, new CXMLData(eAllRegisters.CFG_BASEFR, value, dataIC4[eAllRegisters.CFG_BASEFR].comment));
                 }
                 ib ++;
 
@@ -1295,7 +1295,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_DIVIN1, (CXMLData)new CXMLData(eAllRegisters.CFG_DIVIN1, value, dataIC4[eAllRegisters.CFG_DIVIN1].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_DIVIN1, new CXMLData(eAllRegisters.CFG_DIVIN1, value, dataIC4[eAllRegisters.CFG_DIVIN1].comment));
                 }
                 ib ++;
 
@@ -1311,7 +1311,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_DIVIN2, (CXMLData)new CXMLData(eAllRegisters.CFG_DIVIN2, value, dataIC4[eAllRegisters.CFG_DIVIN2].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_DIVIN2, new CXMLData(eAllRegisters.CFG_DIVIN2, value, dataIC4[eAllRegisters.CFG_DIVIN2].comment));
                 }
                 ib ++;
 
@@ -1327,7 +1327,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_DIVIN3, (CXMLData)new CXMLData(eAllRegisters.CFG_DIVIN3, value, dataIC4[eAllRegisters.CFG_DIVIN3].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_DIVIN3, new CXMLData(eAllRegisters.CFG_DIVIN3, value, dataIC4[eAllRegisters.CFG_DIVIN3].comment));
                 }
                 ib ++;
 
@@ -1343,7 +1343,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_DIVIN4, (CXMLData)new CXMLData(eAllRegisters.CFG_DIVIN4, value, dataIC4[eAllRegisters.CFG_DIVIN4].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_DIVIN4, new CXMLData(eAllRegisters.CFG_DIVIN4, value, dataIC4[eAllRegisters.CFG_DIVIN4].comment));
                 }
                 ib ++;
 
@@ -1359,7 +1359,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_INFLT1, (CXMLData)new CXMLData(eAllRegisters.CFG_INFLT1, value, dataIC4[eAllRegisters.CFG_INFLT1].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_INFLT1, new CXMLData(eAllRegisters.CFG_INFLT1, value, dataIC4[eAllRegisters.CFG_INFLT1].comment));
                 }
                 ib ++;
 
@@ -1375,7 +1375,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_INFLT2, (CXMLData)new CXMLData(eAllRegisters.CFG_INFLT2, value, dataIC4[eAllRegisters.CFG_INFLT2].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_INFLT2, new CXMLData(eAllRegisters.CFG_INFLT2, value, dataIC4[eAllRegisters.CFG_INFLT2].comment));
                 }
                 ib ++;
 
@@ -1391,7 +1391,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_INFLT3, (CXMLData)new CXMLData(eAllRegisters.CFG_INFLT3, value, dataIC4[eAllRegisters.CFG_INFLT3].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_INFLT3, new CXMLData(eAllRegisters.CFG_INFLT3, value, dataIC4[eAllRegisters.CFG_INFLT3].comment));
                 }
                 ib ++;
 
@@ -1407,7 +1407,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_INFLT4, (CXMLData)new CXMLData(eAllRegisters.CFG_INFLT4, value, dataIC4[eAllRegisters.CFG_INFLT4].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_INFLT4, new CXMLData(eAllRegisters.CFG_INFLT4, value, dataIC4[eAllRegisters.CFG_INFLT4].comment));
                 }
                 ib ++;
 
@@ -1423,7 +1423,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_DIVNMR, (CXMLData)new CXMLData(eAllRegisters.CFG_DIVNMR, value, dataIC4[eAllRegisters.CFG_DIVNMR].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_DIVNMR, new CXMLData(eAllRegisters.CFG_DIVNMR, value, dataIC4[eAllRegisters.CFG_DIVNMR].comment));
                 }
                 ib ++;
 
@@ -1439,7 +1439,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_INX, (CXMLData)new CXMLData(eAllRegisters.CFG_INX, value, dataIC4[eAllRegisters.CFG_INX].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_INX, new CXMLData(eAllRegisters.CFG_INX, value, dataIC4[eAllRegisters.CFG_INX].comment));
                 }
                 ib ++;
 
@@ -1455,7 +1455,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_RISPWR, (CXMLData)new CXMLData(eAllRegisters.CFG_RISPWR, value, dataIC4[eAllRegisters.CFG_RISPWR].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_RISPWR, new CXMLData(eAllRegisters.CFG_RISPWR, value, dataIC4[eAllRegisters.CFG_RISPWR].comment));
                 }
                 ib ++;
 
@@ -1471,7 +1471,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_LEDS, (CXMLData)new CXMLData(eAllRegisters.CFG_LEDS, value, dataIC4[eAllRegisters.CFG_LEDS].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_LEDS, new CXMLData(eAllRegisters.CFG_LEDS, value, dataIC4[eAllRegisters.CFG_LEDS].comment));
                 }
                 ib ++;
 
@@ -1487,7 +1487,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    checkDataIC4.Add(eAllRegisters.CFG_MENU, (CXMLData)new CXMLData(eAllRegisters.CFG_MENU, value, dataIC4[eAllRegisters.CFG_MENU].comment));
+                    checkDataIC4.Add(eAllRegisters.CFG_MENU, new CXMLData(eAllRegisters.CFG_MENU, value, dataIC4[eAllRegisters.CFG_MENU].comment));
                 }
 
 
@@ -1565,7 +1565,7 @@ namespace VALSAVIK.CFiles
                 if (!bool.TryParse(dataIC4[eAllRegisters.lastRandAESKey].value, out resRAND))
                 {
                     string valKe = dataIC4[eAllRegisters.lastRandAESKey].value;
-                    errList.Add((object)new CErrorBoolConvers(eAllRegisters.lastRandAESKey, valKe == null ? "unknown" : valKe, null, eUsersControls.eError));
+                    errList.Add(new CErrorBoolConvers(eAllRegisters.lastRandAESKey, valKe == null ? "unknown" : valKe, null, eUsersControls.eError));
                     return null;
                 }
 
@@ -1591,7 +1591,7 @@ namespace VALSAVIK.CFiles
                             errList = new List<object>();
                         }
 
-                        errList.Add((object)new CErrorStringConvers("maskCodeAES", "unknown", 0, 0, CErrorStringConvers.typStr.eAscii,null,eUsersControls.eError));
+                        errList.Add(new CErrorStringConvers("maskCodeAES", "unknown", 0, 0, CErrorStringConvers.typStr.eAscii,null,eUsersControls.eError));
                         return null;
                     }
 
@@ -1754,7 +1754,7 @@ namespace VALSAVIK.CFiles
                     }
                     else {
                         // without clone to dictionary
-                        dataCfgIC4.Add(val.Key, (CXMLDataGUI)new CXMLDataGUI(val.Key, val.Value.value, val.Value.comment));
+                        dataCfgIC4.Add(val.Key, new CXMLDataGUI(val.Key, val.Value.value, val.Value.comment));
                     }
                 }
             }
@@ -1781,7 +1781,7 @@ namespace VALSAVIK.CFiles
                 }
                 else {
                     // without clone to dictionary
-                    dataIC4.Add(source[val.Key].Name, (CXMLData)new CXMLData(val.Key, val.Value.value, val.Value.comment));
+                    dataIC4.Add(source[val.Key].Name, new CXMLData(val.Key, val.Value.value, val.Value.comment));
                 }
             }
         }
