@@ -104,8 +104,7 @@ namespace VALSAVIK
         /// </summary>
         private void inputRFAdress_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            uint Num;
-            if (!uint.TryParse(e.Text, NumberStyles.Integer, CultureInfo.CurrentCulture, out Num))
+            if (!uint.TryParse(e.Text, NumberStyles.Integer, CultureInfo.CurrentCulture, out _))
             {
                 e.Handled = true;
                 return;
@@ -120,11 +119,10 @@ namespace VALSAVIK
         /// </summary>
         private void inputRFAdress_TextChanged(object sender, TextChangedEventArgs e)
         {
-            uint Num;
             bool tru = true;
             string strTrim=this.inputRFAdress.Text.Trim();
 
-            if (!uint.TryParse(this.inputRFAdress.Text.Trim(), out Num))
+            if (!uint.TryParse(this.inputRFAdress.Text.Trim(), out _))
             {
                 tru = false;
                 if (string.IsNullOrEmpty(this.inputRFAdress.Text.Trim()))

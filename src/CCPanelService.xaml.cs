@@ -115,10 +115,9 @@ namespace VALSAVIK
         /// </summary>
         private void inputRFAdress_TextChanged(object sender, TextChangedEventArgs e)
         {
-            UInt32 v;
             bool isOK = true;
             string s = inputRFAdress.Text.Trim();
-            if (!UInt32.TryParse(inputRFAdress.Text.Trim(), out v))
+            if (!UInt32.TryParse(inputRFAdress.Text.Trim(), out _))
             {
                 isOK = false;
                 if (String.IsNullOrEmpty(inputRFAdress.Text.Trim())) s = "";
@@ -133,8 +132,7 @@ namespace VALSAVIK
 
         private void inputRFAdress_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            UInt32 v_x;
-            if (!UInt32.TryParse(e.Text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out v_x)) e.Handled = true;
+            if (!UInt32.TryParse(e.Text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out _)) e.Handled = true;
 
         }
 

@@ -35,17 +35,14 @@ namespace VALSAVIK
                     if (err is CErrorBoolConvers)
                     {
                         uiControl = ((CErrorBoolConvers)err).uiControl;
-                        eUsersControls ePage = ((CErrorBoolConvers)err).Page;
                     }
                     if (err is CErrorNumberConvers)
                     {
                         uiControl = ((CErrorNumberConvers)err).uiControl;
-                        eUsersControls ePage = ((CErrorNumberConvers)err).Page;
                     }
                     if (err is CErrorStringConvers)
                     {
                         uiControl = ((CErrorStringConvers)err).uiControl;
-                        eUsersControls ePage = ((CErrorStringConvers)err).Page;
                     }
                     // An error of any other type, or one carrying no control, leaves focus where
                     // it was.

@@ -130,7 +130,7 @@ namespace VALSAVIK
                     combo_tmp.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(mnLanguage_SelectionChanged);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {}
         }
 
@@ -174,8 +174,6 @@ namespace VALSAVIK
             if (name_dirs == null || name_dirs.Length == 0)
                 return null; 
 
-            CultureInfo[] allLangs =  CultureInfo.GetCultures(CultureTypes.SpecificCultures);
-
             List<CultureInfo> culturesF = new List<CultureInfo>(); 
             foreach (string tmpDir in name_dirs)
             {
@@ -184,7 +182,7 @@ namespace VALSAVIK
                     if (Directory.GetFiles(tmpDir, CStatic.getProductName() + "*.dll").Length != 0)
                         culturesF.Add(CultureInfo.GetCultureInfo(Path.GetFileName(tmpDir)));
                  }
-                catch (Exception e) { }
+                catch (Exception) { }
                 }
 
             if (culturesF.Count == 0)

@@ -167,10 +167,9 @@ namespace VALSAVIK
         }
         private void inputAES_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            Int32 v_x;
             // Each typed chunk must parse as hex, which blocks non-hex characters before they
             // reach the bound key.
-            e.Handled = !Int32.TryParse(e.Text, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.CurrentCulture, out v_x);
+            e.Handled = !Int32.TryParse(e.Text, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.CurrentCulture, out _);
         }
         private void inputFrequencyBroadcast_TextChanged(object sender, TextChangedEventArgs e)
         {
@@ -187,8 +186,7 @@ namespace VALSAVIK
             // The letters o and f are let through so "off" can be typed; any other non-digit is
             // blocked.
             if (e.Text.Equals("o") || e.Text.Equals("f")) return;
-            UInt32 v_x;
-            if (!UInt32.TryParse(e.Text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out v_x)) e.Handled = true;
+            if (!UInt32.TryParse(e.Text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out _)) e.Handled = true;
         }
 
         private void buttonReadIC4_Click(object sender, RoutedEventArgs e)
@@ -205,18 +203,16 @@ namespace VALSAVIK
 
         private void inputRFAdress_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            UInt32 v_x;
-            if (!UInt32.TryParse(e.Text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out v_x)) e.Handled = true;
+            if (!UInt32.TryParse(e.Text, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out _)) e.Handled = true;
         }
 
         private void inputRFAdress_TextChanged(object sender, TextChangedEventArgs e)
         {
-            UInt32 v;
             bool isOK = true;
             string s = inputRFAdress.Text.Trim();
             // Text that is not a valid unsigned 32-bit number is still stored, trimmed, but
             // reported as not OK so that dependent controls can be disabled.
-            if (!UInt32.TryParse(inputRFAdress.Text.Trim(), out v))
+            if (!UInt32.TryParse(inputRFAdress.Text.Trim(), out _))
             {
                 isOK = false;
                 if (String.IsNullOrEmpty(inputRFAdress.Text.Trim())) s = "";

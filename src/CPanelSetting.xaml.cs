@@ -64,7 +64,7 @@ namespace VALSAVIK
                 else
                     dataCfg.setValueGUI("lastCom", "unknown", "posledni COM");
             }
-            catch (Exception e) { MessageBox.Show("Serial port:" + value + " not found."); }
+            catch (Exception) { MessageBox.Show("Serial port:" + value + " not found."); }
         }
         // changed value
         private void comboBoxPort_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -55,8 +55,7 @@ namespace VALSAVIK
 
         private void txtAnswer_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            uint Num;
-            if (!uint.TryParse(e.Text,NumberStyles.Integer,CultureInfo.CurrentCulture, out Num))
+            if (!uint.TryParse(e.Text,NumberStyles.Integer,CultureInfo.CurrentCulture, out _))
             {
                 e.Handled = true;
                 return;
@@ -77,10 +76,9 @@ namespace VALSAVIK
                 return;
             }
 
-            uint Num;
             // OK is enabled only for a trimmed value that parses as a uint; empty or overflowing
             // text keeps it disabled.
-            if (!uint.TryParse(this.txtAnswer.Text.Trim(), out Num))
+            if (!uint.TryParse(this.txtAnswer.Text.Trim(), out _))
             {
                 this.btnDialogOk.IsEnabled = false;
                 return;

@@ -259,19 +259,18 @@ namespace VALSAVIK
 
         private void InitEnable(Boolean zobraz)
         {
-            // Adding eActionFirst_1, which is 0, leaves the panel index unchanged. Invoke makes
-            // this safe to call from the communication thread.
+            // Invoke makes this safe to call from the communication thread.
             Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, new ThreadStart(delegate
                 {  
-                    ((CPanelGeneralConfig)myUserControls[(int)Index.eActionFirst_1 + (int)Index.ePanelGeneralConfig]).buttonReadIC4.IsEnabled = zobraz;
-                    ((CPanelGeneralConfig)myUserControls[(int)Index.eActionFirst_1 + (int)Index.ePanelGeneralConfig]).buttonWriteIC4.IsEnabled = zobraz;
+                    ((CPanelGeneralConfig)myUserControls[(int)Index.ePanelGeneralConfig]).buttonReadIC4.IsEnabled = zobraz;
+                    ((CPanelGeneralConfig)myUserControls[(int)Index.ePanelGeneralConfig]).buttonWriteIC4.IsEnabled = zobraz;
                
-                    ((CPanelService)myUserControls[(int)Index.eActionFirst_1 + (int)Index.ePanelService]).buttonSetTime.IsEnabled = zobraz;
-                    ((CPanelService)myUserControls[(int)Index.eActionFirst_1 + (int)Index.ePanelService]).buttonSetInstallMode.IsEnabled = zobraz;
-                    ((CPanelService)myUserControls[(int)Index.eActionFirst_1 + (int)Index.ePanelService]).buttonSetNormalMode.IsEnabled = zobraz;
-                    ((CPanelService)myUserControls[(int)Index.eActionFirst_1 + (int)Index.ePanelService]).buttonReadData.IsEnabled = zobraz;
-                    ((CPanelService)myUserControls[(int)Index.eActionFirst_1 + (int)Index.ePanelService]).buttonChangeBaterry.IsEnabled = zobraz;
-                    ((CPanelService)myUserControls[(int)Index.eActionFirst_1 + (int)Index.ePanelService]).buttonResetInput.IsEnabled = zobraz;
+                    ((CPanelService)myUserControls[(int)Index.ePanelService]).buttonSetTime.IsEnabled = zobraz;
+                    ((CPanelService)myUserControls[(int)Index.ePanelService]).buttonSetInstallMode.IsEnabled = zobraz;
+                    ((CPanelService)myUserControls[(int)Index.ePanelService]).buttonSetNormalMode.IsEnabled = zobraz;
+                    ((CPanelService)myUserControls[(int)Index.ePanelService]).buttonReadData.IsEnabled = zobraz;
+                    ((CPanelService)myUserControls[(int)Index.ePanelService]).buttonChangeBaterry.IsEnabled = zobraz;
+                    ((CPanelService)myUserControls[(int)Index.ePanelService]).buttonResetInput.IsEnabled = zobraz;
             }));
         }
 

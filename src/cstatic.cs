@@ -26,13 +26,8 @@ internal static class CStatic
         {
             string  path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
-            string pomoc;
-            char cpomoc; 
-            cpomoc= Path.DirectorySeparatorChar;
-            pomoc = cpomoc.ToString(); 
             const    string slozka = "PELNOLIA IC4";
-            cpomoc= Path.DirectorySeparatorChar;
-            path=path+pomoc+slozka+cpomoc.ToString();
+            path=path+Path.DirectorySeparatorChar+slozka+Path.DirectorySeparatorChar;
             if (!Directory.Exists(path))
             {
                 Directory.CreateDirectory(path);
@@ -162,7 +157,7 @@ internal static class CStatic
                     return path;
                return ExecutablePath();
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 return ExecutablePath();
             }
@@ -200,7 +195,6 @@ internal static class CStatic
             dlg.ValidateNames = true;
             dlg.OverwritePrompt = true;
             dlg.DefaultExt = ext;
-            dlg.ValidateNames = true; 
             dlg.Filter = filter;
             dlg.FilterIndex = 0;
             // Display New File Dialog

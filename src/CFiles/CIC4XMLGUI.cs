@@ -168,7 +168,6 @@ namespace VALSAVIK.CFiles
                 // check Register amd type is defined
                 if (node.NodeType == XmlNodeType.Element && node.Name.Equals("Register"))
                 {
-                    var item = node.GetType();
                     if (node.Attributes["name"] != null)
                     {
                         if (kam == null)
@@ -199,30 +198,30 @@ namespace VALSAVIK.CFiles
                 }
 
             // Defaultni hodnoty
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_RFUcc"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_RFUcc"), "645", "Ubat pri zatezi 100R"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("lastRandAESKey"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("lastRandAESKey"), "False", "Always randomly generate info this not data,is for cfg"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_AESKEY"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_AESKEY"), "FFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFF", "AES klic pro desifrovani dat"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_WMBPER"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_WMBPER"), "65535", "Perioda vysilani WMBUS paketu v sekundach"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_INSTME"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_INSTME"), "240", "Cas za ktery se samo ukonci kopirovani stavu vstupu na vstupni LED v instalacni procedure"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_SHORT"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_SHORT"), "200", "Pomer napeti na vstupu ku napeti procesoru, pod ktere je nastavena chyba NAMUR"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_BREAK"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_BREAK"), "750", "Pomer napeti na vstupu ku napeti procesoru, nad ktere je nastavena chyba NAMUR"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_Utamp"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_Utamp"), "40", "Napeti na snimaci otevreni krytu, nad ktere je nastavena chyba snimace"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_TAMP"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_TAMP"), "15", "Filtr pro snimac otevreni krytu, pocet po sobe jdoucich vzorku pro preklopeni hodnoty spinace"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_CHGBAT"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_CHGBAT"), "120", "Cas za ktery se sama ukonci procedura vymeny baterie"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_BASEFR"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_BASEFR"), "8", "Zakladni delicka pro rychlost obsluhy vstupu"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_DIVIN1"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_DIVIN1"), "1", "Delicka pro rychlost obsluhy vstupu 1, deli frekvenci zakladni deličky"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_DIVIN2"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_DIVIN2"), "1", "Delicka pro rychlost obsluhy vstupu 2, deli frekvenci zakladni deličky"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_DIVIN3"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_DIVIN3"), "1", "Delicka pro rychlost obsluhy vstupu 3, deli frekvenci zakladni deličky"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_DIVIN4"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_DIVIN4"), "1", "Delicka pro rychlost obsluhy vstupu 4, deli frekvenci zakladni deličky"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_INFLT1"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_INFLT1"), "1", "Filtr pro vstup 1, pocet po sobe jdoucich vzorku pro preklopeni stavu vstupu"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_INFLT2"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_INFLT2"), "1", "Filtr pro vstup 2, pocet po sobe jdoucich vzorku pro preklopeni stavu vstupu"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_INFLT3"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_INFLT3"), "1", "Filtr pro vstup 3, pocet po sobe jdoucich vzorku pro preklopeni stavu vstupu"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_INFLT4"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_INFLT4"), "1", "Filtr pro vstup 4, pocet po sobe jdoucich vzorku pro preklopeni stavu vstupu"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_DIVNMR"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_DIVNMR"), "60", "Hodnota pro periodu pro obsluhu funkce ovlivneni NAMUR"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_INX"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_INX"), "255", "Bitova promenna konfigurujici vlastnosti jednotlivych vstupu"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_RISPWR"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_RISPWR"), "255", "Doba nabehu napeti na vstupech"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_LEDS"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_LEDS"), "7", "Bitova promenne konfigurujici vlastnosti indikace pomoci LED"));
-            kam.Add(CIC4ariables.getEnumAllRegistersFromstring("CFG_MENU"), new CXMLData(CIC4ariables.getEnumAllRegistersFromstring("CFG_MENU"), "7", "Bitova promenna konfigurujici vlastnosti tlacitkoveho MENU"));
+            kam.Add(eAllRegisters.CFG_RFUcc, new CXMLData(eAllRegisters.CFG_RFUcc, "645", "Ubat pri zatezi 100R"));
+            kam.Add(eAllRegisters.lastRandAESKey, new CXMLData(eAllRegisters.lastRandAESKey, "False", "Always randomly generate info this not data,is for cfg"));
+            kam.Add(eAllRegisters.CFG_AESKEY, new CXMLData(eAllRegisters.CFG_AESKEY, "FFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFF", "AES klic pro desifrovani dat"));
+            kam.Add(eAllRegisters.CFG_WMBPER, new CXMLData(eAllRegisters.CFG_WMBPER, "65535", "Perioda vysilani WMBUS paketu v sekundach"));
+            kam.Add(eAllRegisters.CFG_INSTME, new CXMLData(eAllRegisters.CFG_INSTME, "240", "Cas za ktery se samo ukonci kopirovani stavu vstupu na vstupni LED v instalacni procedure"));
+            kam.Add(eAllRegisters.CFG_SHORT, new CXMLData(eAllRegisters.CFG_SHORT, "200", "Pomer napeti na vstupu ku napeti procesoru, pod ktere je nastavena chyba NAMUR"));
+            kam.Add(eAllRegisters.CFG_BREAK, new CXMLData(eAllRegisters.CFG_BREAK, "750", "Pomer napeti na vstupu ku napeti procesoru, nad ktere je nastavena chyba NAMUR"));
+            kam.Add(eAllRegisters.CFG_Utamp, new CXMLData(eAllRegisters.CFG_Utamp, "40", "Napeti na snimaci otevreni krytu, nad ktere je nastavena chyba snimace"));
+            kam.Add(eAllRegisters.CFG_TAMP, new CXMLData(eAllRegisters.CFG_TAMP, "15", "Filtr pro snimac otevreni krytu, pocet po sobe jdoucich vzorku pro preklopeni hodnoty spinace"));
+            kam.Add(eAllRegisters.CFG_CHGBAT, new CXMLData(eAllRegisters.CFG_CHGBAT, "120", "Cas za ktery se sama ukonci procedura vymeny baterie"));
+            kam.Add(eAllRegisters.CFG_BASEFR, new CXMLData(eAllRegisters.CFG_BASEFR, "8", "Zakladni delicka pro rychlost obsluhy vstupu"));
+            kam.Add(eAllRegisters.CFG_DIVIN1, new CXMLData(eAllRegisters.CFG_DIVIN1, "1", "Delicka pro rychlost obsluhy vstupu 1, deli frekvenci zakladni deličky"));
+            kam.Add(eAllRegisters.CFG_DIVIN2, new CXMLData(eAllRegisters.CFG_DIVIN2, "1", "Delicka pro rychlost obsluhy vstupu 2, deli frekvenci zakladni deličky"));
+            kam.Add(eAllRegisters.CFG_DIVIN3, new CXMLData(eAllRegisters.CFG_DIVIN3, "1", "Delicka pro rychlost obsluhy vstupu 3, deli frekvenci zakladni deličky"));
+            kam.Add(eAllRegisters.CFG_DIVIN4, new CXMLData(eAllRegisters.CFG_DIVIN4, "1", "Delicka pro rychlost obsluhy vstupu 4, deli frekvenci zakladni deličky"));
+            kam.Add(eAllRegisters.CFG_INFLT1, new CXMLData(eAllRegisters.CFG_INFLT1, "1", "Filtr pro vstup 1, pocet po sobe jdoucich vzorku pro preklopeni stavu vstupu"));
+            kam.Add(eAllRegisters.CFG_INFLT2, new CXMLData(eAllRegisters.CFG_INFLT2, "1", "Filtr pro vstup 2, pocet po sobe jdoucich vzorku pro preklopeni stavu vstupu"));
+            kam.Add(eAllRegisters.CFG_INFLT3, new CXMLData(eAllRegisters.CFG_INFLT3, "1", "Filtr pro vstup 3, pocet po sobe jdoucich vzorku pro preklopeni stavu vstupu"));
+            kam.Add(eAllRegisters.CFG_INFLT4, new CXMLData(eAllRegisters.CFG_INFLT4, "1", "Filtr pro vstup 4, pocet po sobe jdoucich vzorku pro preklopeni stavu vstupu"));
+            kam.Add(eAllRegisters.CFG_DIVNMR, new CXMLData(eAllRegisters.CFG_DIVNMR, "60", "Hodnota pro periodu pro obsluhu funkce ovlivneni NAMUR"));
+            kam.Add(eAllRegisters.CFG_INX, new CXMLData(eAllRegisters.CFG_INX, "255", "Bitova promenna konfigurujici vlastnosti jednotlivych vstupu"));
+            kam.Add(eAllRegisters.CFG_RISPWR, new CXMLData(eAllRegisters.CFG_RISPWR, "255", "Doba nabehu napeti na vstupech"));
+            kam.Add(eAllRegisters.CFG_LEDS, new CXMLData(eAllRegisters.CFG_LEDS, "7", "Bitova promenne konfigurujici vlastnosti indikace pomoci LED"));
+            kam.Add(eAllRegisters.CFG_MENU, new CXMLData(eAllRegisters.CFG_MENU, "7", "Bitova promenna konfigurujici vlastnosti tlacitkoveho MENU"));
         }
 
         /// <summary>
@@ -245,7 +244,6 @@ namespace VALSAVIK.CFiles
                 // check Register amd type is defined
                 if (node.NodeType == XmlNodeType.Element && node.Name.Equals("Register"))
                 {
-                    var item = node.GetType();
                     if (node.Attributes["name"] != null)
                     {
                         if (kam == null)
@@ -557,15 +555,14 @@ namespace VALSAVIK.CFiles
                 Dictionary<CIC4ariables.eCFG_DIVIN, ushort> listCFG_DIVIN = new Dictionary<CIC4ariables.eCFG_DIVIN, ushort>();
 
                 // get actual list DIVI
-                listCFG_DIVIN.Add(CIC4ariables.eCFG_DIVIN.CFG_DIVIN1, ushort.Parse(dataIC4[CIC4ariables.getEnumAllRegistersFromstring(eAllRegisters.CFG_DIVIN1.ToString())].value));
-                listCFG_DIVIN.Add(CIC4ariables.eCFG_DIVIN.CFG_DIVIN2, ushort.Parse(dataIC4[CIC4ariables.getEnumAllRegistersFromstring(eAllRegisters.CFG_DIVIN2.ToString())].value));
-                listCFG_DIVIN.Add(CIC4ariables.eCFG_DIVIN.CFG_DIVIN3, ushort.Parse(dataIC4[CIC4ariables.getEnumAllRegistersFromstring(eAllRegisters.CFG_DIVIN3.ToString())].value));
-                listCFG_DIVIN.Add(CIC4ariables.eCFG_DIVIN.CFG_DIVIN4, ushort.Parse(dataIC4[CIC4ariables.getEnumAllRegistersFromstring(eAllRegisters.CFG_DIVIN4.ToString())].value));
+                listCFG_DIVIN.Add(CIC4ariables.eCFG_DIVIN.CFG_DIVIN1, ushort.Parse(dataIC4[eAllRegisters.CFG_DIVIN1].value));
+                listCFG_DIVIN.Add(CIC4ariables.eCFG_DIVIN.CFG_DIVIN2, ushort.Parse(dataIC4[eAllRegisters.CFG_DIVIN2].value));
+                listCFG_DIVIN.Add(CIC4ariables.eCFG_DIVIN.CFG_DIVIN3, ushort.Parse(dataIC4[eAllRegisters.CFG_DIVIN3].value));
+                listCFG_DIVIN.Add(CIC4ariables.eCFG_DIVIN.CFG_DIVIN4, ushort.Parse(dataIC4[eAllRegisters.CFG_DIVIN4].value));
 
                 // list without ename
-                Dictionary<CIC4ariables.eCFG_DIVIN, ushort> edListCFG_DIVIN = listCFG_DIVIN;
-                if (edListCFG_DIVIN.ContainsKey(ename)) {
-                    edListCFG_DIVIN.Remove(ename);
+                if (listCFG_DIVIN.ContainsKey(ename)) {
+                    listCFG_DIVIN.Remove(ename);
                 }
 
                 // max speed , MAX_BASEFR
@@ -614,7 +611,7 @@ namespace VALSAVIK.CFiles
                 maxCFGBasefrVal = initSpeedVal;
 
                 // search max basefr in other divin
-                maxCFGBasefr(edListCFG_DIVIN, ref maxCFGBasefrVal);
+                maxCFGBasefr(listCFG_DIVIN, ref maxCFGBasefrVal);
 
                 // I need up basefr
                 if (maxCFGBasefrVal < initSpeedVal)
@@ -651,7 +648,7 @@ namespace VALSAVIK.CFiles
                             return error;
                         }
 
-                        // when success write to list edListCFG_DIVIN
+                        // when success write to list listCFG_DIVIN
                         listCFG_DIVIN[key] = exDiv;
 
                     }//foreach
@@ -683,7 +680,7 @@ namespace VALSAVIK.CFiles
                     // write to IC all changes in CFG_DIV one by one 
                     foreach (var data in listCFG_DIVIN)
                     {
-                        dataIC4[CIC4ariables.getEnumAllRegistersFromstring(data.Key.ToString())].value = listCFG_DIVIN[data.Key].ToString();
+                        dataIC4[CIC4ariables.getEnumAllRegistersFromstring(data.Key.ToString())].value = data.Value.ToString();
                     }
 
                     return null;
@@ -1691,7 +1688,7 @@ namespace VALSAVIK.CFiles
 
                 // [dta, table:70]
                 // CFG_INFLT4
-                bytes[i] = byte.Parse(dataIC4[eAllRegisters.CFG_INFLT4].value); ;
+                bytes[i] = byte.Parse(dataIC4[eAllRegisters.CFG_INFLT4].value);
                 i ++ ;
 
                 // CFG_DIVNMR
