@@ -119,12 +119,12 @@ namespace VALSAVIK
         /// </summary>
         private void inputRFAdress_TextChanged(object sender, TextChangedEventArgs e)
         {
-            bool tru = true;
+            bool isOK = true;
             string strTrim=this.inputRFAdress.Text.Trim();
 
             if (!uint.TryParse(this.inputRFAdress.Text.Trim(), out _))
             {
-                tru = false;
+                isOK = false;
                 if (string.IsNullOrEmpty(this.inputRFAdress.Text.Trim()))
                 {
                     strTrim = "";
@@ -139,7 +139,7 @@ namespace VALSAVIK
 
             if (this.ActionEventEnabledFromAdrAction != null)
             {
-                this.ActionEventEnabledFromAdrAction.Invoke(this.usersControls, tru);
+                this.ActionEventEnabledFromAdrAction.Invoke(this.usersControls, isOK);
             }
         }
 

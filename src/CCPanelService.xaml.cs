@@ -27,13 +27,13 @@ namespace VALSAVIK
 
             // The saved reset-input index is restored only if it parses and falls inside the
             // current item count; otherwise the default selection remains.
-            CXMLDataGUI ii = dataCFG.getDataGUI("lastResetInput");
+            CXMLDataGUI data = dataCFG.getDataGUI("lastResetInput");
             int index;
-            if (ii != null && int.TryParse(ii.value, out index))
+            if (data != null && int.TryParse(data.value, out index))
             {
-                if (index >= 0 && index < inputLanguage.Items.Count)
+                if (index >= 0 && index < comboBoxResetInput.Items.Count)
                 {
-                    inputLanguage.SelectedIndex = index;
+                    comboBoxResetInput.SelectedIndex = index;
                 }
             }
         }
@@ -47,24 +47,24 @@ namespace VALSAVIK
                 int index;
                 // Nothing selected is treated as index 0, so after relabelling the first item
                 // becomes selected.
-                if ((index = this.inputLanguage.SelectedIndex) == -1) index = 0;
+                if ((index = this.comboBoxResetInput.SelectedIndex) == -1) index = 0;
                 // Replacing items loses the selection, which is why the index is captured before
                 // the loop and restored after it. Resource keys are 1-based: item 0 uses "Input1".
-                for (int i = 0; i < inputLanguage.Items.Count; i++)
+                for (int i = 0; i < comboBoxResetInput.Items.Count; i++)
                 {
-                    inputLanguage.Items[i] = r.GetString("Input" + (i + 1).ToString());
+                    comboBoxResetInput.Items[i] = r.GetString("Input" + (i + 1).ToString());
                 }
-                inputLanguage.SelectedIndex = index;
+                comboBoxResetInput.SelectedIndex = index;
 
                 // The decoded character is appended after the localized text as an icon glyph.
-                String e = System.Net.WebUtility.HtmlDecode("&#xf017;");
+                String icon = System.Net.WebUtility.HtmlDecode("&#xf017;");
 
-                buttonSetTime.Content = r.GetString("Set_Time") + "   " + e;
+                buttonSetTime.Content = r.GetString("Set_Time") + "   " + icon;
                 buttonSetTime.ToolTip = r.GetString("Set_Time_Local");
-                e = System.Net.WebUtility.HtmlDecode("&#xf08b;");
+                icon = System.Net.WebUtility.HtmlDecode("&#xf08b;");
 
 
-                buttonReadData.Content = r.GetString("ReadOut") + "   " + e;
+                buttonReadData.Content = r.GetString("ReadOut") + "   " + icon;
                 buttonReadData.ToolTip = r.GetString("ReadOutDevice");
                 buttonSetInstallMode.Content = r.GetString("SetInstallMode");
                 buttonSetInstallMode.ToolTip = r.GetString("SetInstallModeToolTip");
@@ -140,10 +140,10 @@ namespace VALSAVIK
         /// Saving the selected index, which can be -1, lets the constructor restore it on the next
         /// start; -1 fails its range check there.
         /// </summary>
-        private void inputLanguage_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void comboBoxResetInput_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (dataCFG == null) return;
-            dataCFG.setValueGUI("lastResetInput", inputLanguage.SelectedIndex.ToString(), "Posledni vybrany reset Input");
+            dataCFG.setValueGUI("lastResetInput", comboBoxResetInput.SelectedIndex.ToString(), "Posledni vybrany reset Input");
         }
     }
 }

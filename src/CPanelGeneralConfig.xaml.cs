@@ -64,16 +64,16 @@ namespace VALSAVIK
                 buttonConfigSave.Content = r.GetString("Save");
                 labelSaveConfig.Content = r.GetString("SavedConfig");
 
-                this.test.Header = r.GetString("GeneralSettings");
+                this.generalSettingsGroup.Header = r.GetString("GeneralSettings");
                 this.ledSignaling.Content = r.GetString("LED_status_signaling");
                 this.labelAESKey.Content = r.GetString("AESKey");
                 this.inputDefaultAESRandom.Content = r.GetString("Always_randomly_generate");
                 this.labelFrequencyBroadcast.Content = r.GetString("Frequency_Broadcast");
                 // The decoded character is appended after the localized text as an icon glyph.
-                String e = System.Net.WebUtility.HtmlDecode("&#xf093;");
-                this.buttonReadIC4.Content = r.GetString("Read") + "   " + e;
-                e = System.Net.WebUtility.HtmlDecode("&#xf019;");
-                this.buttonWriteIC4.Content = r.GetString("Write") + "   " + e;
+                String icon = System.Net.WebUtility.HtmlDecode("&#xf093;");
+                this.buttonReadIC4.Content = r.GetString("Read") + "   " + icon;
+                icon = System.Net.WebUtility.HtmlDecode("&#xf019;");
+                this.buttonWriteIC4.Content = r.GetString("Write") + "   " + icon;
 
 
                 inputAES.ToolTip = r.GetString("AESKey");

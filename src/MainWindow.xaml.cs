@@ -160,7 +160,7 @@ namespace VALSAVIK
         private void ViewDataGUI( CFiles.CIC4XMLGUI Data)
         {
             CFiles.CXMLDataGUI data;
-            UInt32 @value = 0;
+            UInt32 tab = 0;
             if ((data = Data.getDataGUI(CFiles.eGUI.lastLanguage)) != null)             {
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo(data.value);
                 string nav = Thread.CurrentThread.CurrentUICulture.NativeName;
@@ -177,11 +177,11 @@ namespace VALSAVIK
             
             if ((data = Data.getDataGUI(CFiles.eGUI.lastTab)) != null)
             {
-                // When parsing fails, value stays 0, so the first input tab opens. A stored value
+                // When parsing fails, tab stays 0, so the first input tab opens. A stored value
                 // above 6 is beyond the buttons array and throws.
-                UInt32.TryParse(data.value, out @value);
+                UInt32.TryParse(data.value, out tab);
             }
-            menu_Click(buttons[value], null);
+            menu_Click(buttons[tab], null);
       
        
             if ((data = Data.getDataGUI(CFiles.eGUI.lastCom)) != null)
@@ -190,10 +190,10 @@ namespace VALSAVIK
             }
 
             if ((data = Data.getDataGUI(CFiles.eGUI.lastDataFolder)) != null) {
-                // An empty data folder is replaced with the temp directory in the stored
-                // configuration.
+                // An empty data folder is replaced with the common application data folder in the
+                // stored configuration.
                 if (String.IsNullOrEmpty(data.value))
-                    Data.setValueGUI(CFiles.eGUI.lastDataFolder, CStatic.GetTempDir(), "vybrany Data Folder");
+                    Data.setValueGUI(CFiles.eGUI.lastDataFolder, CStatic.GetCommonAppDataDir(), "vybrany Data Folder");
                 ((CPanelSetting)myUserControls[(int)Index.ePanelSetting]).setDataFolder(data.value);
             }
 

@@ -13,7 +13,7 @@ internal static class CStatic
     { 
         static CStatic() 
         {
-            strCfgFile = CStatic.GetTempDir() + CStatic.strPathCfg + Path.DirectorySeparatorChar + CStatic.strFileIni;
+            strCfgFile = CStatic.GetCommonAppDataDir() + CStatic.strPathCfg + Path.DirectorySeparatorChar + CStatic.strFileIni;
         }
   public static string strResultFile="result.dat"; 
   public static string strNewLine=Environment.NewLine;
@@ -22,7 +22,7 @@ internal static class CStatic
     const string strFileIni = "ic4.cfg";
     public const string strPathCfg = "cfgFiles"; 
 
-    public static   string  GetTempDir()
+    public static   string  GetCommonAppDataDir()
         {
             string  path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
@@ -364,7 +364,7 @@ internal static class CStatic
          
  
   
-        public static string getResultFile(string path, string vc)
+        public static string getResultFile(string path, string adr)
         {
 
             DateTime datum;
@@ -382,7 +382,7 @@ internal static class CStatic
 
             path = path +
             Path.DirectorySeparatorChar.ToString()
-              + vc
+              + adr
               + "_"
               + datum.ToString("yyyy_MM_dd_HH_mm_ss") + ".txt";
 

@@ -550,7 +550,7 @@ namespace VALSAVIK.CFiles
                 char lastCh = ename.ToString().Last();
 
                 // get actual BASEFR
-                uint actualBaseRr = ushort.Parse(dataIC4[eAllRegisters.CFG_BASEFR].value);
+                uint actualBaseFr = ushort.Parse(dataIC4[eAllRegisters.CFG_BASEFR].value);
 
                 Dictionary<CIC4ariables.eCFG_DIVIN, ushort> listCFG_DIVIN = new Dictionary<CIC4ariables.eCFG_DIVIN, ushort>();
 
@@ -626,19 +626,19 @@ namespace VALSAVIK.CFiles
                     throw new Exception(" neco je spatne, sem to nesmi");
                 }
 
-                // if ( actualBaseRr == maxCFGBasefrVal ) -> calc only new divin 
-                if (maxCFGBasefrVal != actualBaseRr)
+                // if ( actualBaseFr == maxCFGBasefrVal ) -> calc only new divin 
+                if (maxCFGBasefrVal != actualBaseFr)
                 {
                     // for all divin at eName
                     foreach (CIC4ariables.eCFG_DIVIN key in listCFG_DIVIN.Keys.ToArray())
                     {
                         // overwrite all CFG_DIVIN-1 - 4
-                        ushort exDiv = (ushort)(ushort.Parse(dataIC4[CIC4ariables.getEnumAllRegistersFromstring(key.ToString())].value) * (ushort)(actualBaseRr / maxCFGBasefrVal));
-                        if (maxCFGBasefrVal > actualBaseRr)
+                        ushort exDiv = (ushort)(ushort.Parse(dataIC4[CIC4ariables.getEnumAllRegistersFromstring(key.ToString())].value) * (ushort)(actualBaseFr / maxCFGBasefrVal));
+                        if (maxCFGBasefrVal > actualBaseFr)
                         {
                             // When BASEFR grows, dividers are divided by the ratio instead. Both
                             // ratios are powers of 8 taken from the values 1, 8 and 64.
-                            exDiv = (ushort)(ushort.Parse(dataIC4[CIC4ariables.getEnumAllRegistersFromstring(key.ToString())].value) / (ushort)(maxCFGBasefrVal / actualBaseRr));
+                            exDiv = (ushort)(ushort.Parse(dataIC4[CIC4ariables.getEnumAllRegistersFromstring(key.ToString())].value) / (ushort)(maxCFGBasefrVal / actualBaseFr));
                         }
 
                         // check new value
@@ -687,7 +687,7 @@ namespace VALSAVIK.CFiles
                 }
                 else
                 {
-                    // ? maxCFGBasefrVal == actualBaseRr
+                    // ? maxCFGBasefrVal == actualBaseFr
 
                     if (!tryValidValue(CIC4ariables.getEnumAllRegistersFromstring(ename.ToString()), exactDivindVal.ToString(), out error, null, eUsersControls.eError))
                     {
