@@ -793,7 +793,7 @@ namespace VALSAVIK
                 String coded = null; 
 
                 resetStrAll(ref this.str_app_all);
-                //inicializace povelu pro Command_1:
+                //inicializace povelu:
                 this.str_param.param1 = "";
                 this.str_param.param2 = "";
                 this.str_param.str_adr.Data = null;
@@ -883,7 +883,7 @@ namespace VALSAVIK
                     this.str_param.str_device.no_close = false;
                     this.sekupeni_povelu.Add(this.str_param);
                 }
-                //prikaz Criterion 2: READ DATA:
+                //prikaz: READ DATA:
                 if (command.Equals(RedasMeter.eCommand.eMeter_All_data))
                 {
                     this.str_param.adresa = String.Format("{0:X8}", adr);
@@ -897,8 +897,7 @@ namespace VALSAVIK
                     this.str_param.str_device.no_open = no_open;
                     this.sekupeni_povelu.Add(this.str_param);
                 }
-                //prikaz Criterion 4: CLOCK SET:
-                //Time_For_Criterion_4: "dd MM yy HH mm ss".
+                //prikaz: CLOCK SET:
                 if (command.Equals(RedasMeter.eCommand.eMeter_set_time))
                 {
                     this.str_param.adresa = String.Format("{0:X8}", adr);
@@ -911,7 +910,7 @@ namespace VALSAVIK
                     this.str_param.str_device.no_open = no_open;
                     this.sekupeni_povelu.Add(this.str_param);
                 }
-                //prikaz Criterion 5: READOUT DATA:
+                //prikaz: READOUT DATA:
                 if (command.Equals(RedasMeter.eCommand.eMeter_Module_identification))
                 {
                     this.str_param.adresa = String.Format("{0:X8}", adr);

@@ -6,7 +6,7 @@ using Xunit;
 namespace VALSAVIK.Tests
 {
     /// <summary>
-    /// Jobs 1, 5 and 13: ic4.cfg read at start and written at close, and the *.dataic4 files of
+    /// ic4.cfg read at start and written at close, and the *.dataic4 files of
     /// the General panel.
     /// </summary>
     public class ConfigFilesTests : IDisposable

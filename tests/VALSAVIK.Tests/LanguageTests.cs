@@ -7,7 +7,7 @@ using Xunit;
 namespace VALSAVIK.Tests
 {
     /// <summary>
-    /// Job 12: the strings every panel reads from "VALSAVIK.language" in the offered cultures.
+    /// The strings every panel reads from "VALSAVIK.language" in the offered cultures.
     /// </summary>
     public class LanguageTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 namespace VALSAVIK.Tests
 {
     /// <summary>
-    /// Jobs 3 and 4: the register rules behind the input and general panels.
+    /// The register rules behind the input and general panels.
     /// </summary>
     public class RegistersTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 namespace VALSAVIK.Tests
 {
     /// <summary>
-    /// Jobs 8 and 10: the write log result.dat and the read-out files in the data folder.
+    /// The write log result.dat and the read-out files in the data folder.
     /// </summary>
     public class ResultFilesTests : IDisposable
     {
