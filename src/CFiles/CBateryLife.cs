@@ -114,7 +114,7 @@ namespace VALSAVIK.CFiles
             }
         }
 
-        double getNameur() 
+        double getNamur() 
         {
             double sloucena = 0;
 
@@ -170,7 +170,7 @@ namespace VALSAVIK.CFiles
         /// Recomputed on every read, so every register is parsed again each time; any parse failure
         /// surfaces here as an exception.
         /// </summary>
-        public double Consumption { get { return fBase + getBroadcastWMBusOms() + getInputs() + getNameur() + getLeds(); } }
+        public double Consumption { get { return fBase + getBroadcastWMBusOms() + getInputs() + getNamur() + getLeds(); } }
 
     }
 }

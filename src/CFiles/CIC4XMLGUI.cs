@@ -575,7 +575,7 @@ namespace VALSAVIK.CFiles
                 uint FLT_name_val = 2;
 
                 // default divider to divin, not change true divin
-                ushort exactDivindVal = 1;
+                ushort exactDivinVal = 1;
 
                 switch (espeed)
                 {
@@ -617,7 +617,7 @@ namespace VALSAVIK.CFiles
                 if (maxCFGBasefrVal < initSpeedVal)
                 {
 
-                    exactDivindVal = (ushort)(exactDivindVal * ((float)initSpeedVal / maxCFGBasefrVal));
+                    exactDivinVal = (ushort)(exactDivinVal * ((float)initSpeedVal / maxCFGBasefrVal));
                 }
 
                 // I need down basefr
@@ -655,13 +655,13 @@ namespace VALSAVIK.CFiles
                      // new eName div
 
                     // check new value
-                    if (!tryValidValue(CIC4ariables.getEnumAllRegistersFromstring(ename.ToString()), exactDivindVal.ToString(), out error, null, eUsersControls.eError))
+                    if (!tryValidValue(CIC4ariables.getEnumAllRegistersFromstring(ename.ToString()), exactDivinVal.ToString(), out error, null, eUsersControls.eError))
                     {
                         return error;
                     }
                     // The Add cannot collide, because ename was removed from this dictionary
                     // above.
-                    listCFG_DIVIN.Add(ename, exactDivindVal);
+                    listCFG_DIVIN.Add(ename, exactDivinVal);
 
                     // BASERF only if other divi changes
                     //   (ename speed is different)
@@ -689,12 +689,12 @@ namespace VALSAVIK.CFiles
                 {
                     // ? maxCFGBasefrVal == actualBaseFr
 
-                    if (!tryValidValue(CIC4ariables.getEnumAllRegistersFromstring(ename.ToString()), exactDivindVal.ToString(), out error, null, eUsersControls.eError))
+                    if (!tryValidValue(CIC4ariables.getEnumAllRegistersFromstring(ename.ToString()), exactDivinVal.ToString(), out error, null, eUsersControls.eError))
                     {
                         return error;
                     }
 
-                    dataIC4[CIC4ariables.getEnumAllRegistersFromstring(ename.ToString())].value = exactDivindVal.ToString();
+                    dataIC4[CIC4ariables.getEnumAllRegistersFromstring(ename.ToString())].value = exactDivinVal.ToString();
                     dataIC4[CIC4ariables.getEnumAllRegistersFromstring("CFG_INFLT" + lastCh.ToString())].value = FLT_name_val.ToString();
                 }
                 return null;
