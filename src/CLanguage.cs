@@ -105,7 +105,7 @@ namespace VALSAVIK
                     setCultureInfo(((Employeedata)cb.SelectedItem).Name);
 
                     if (MessageEvent != null)
-                        MessageEvent(CLanguage.languageAction[0], getActCultureInfo());
+                        MessageEvent(CLanguage.languageAction[(int)eActionLanguage.eLanguageChange], getActCultureInfo());
                 }
             }
 

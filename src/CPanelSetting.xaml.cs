@@ -17,7 +17,7 @@ namespace VALSAVIK
 
             dataCfg = cfg;
  
-            CStatic.NastavPorty(comboBoxPort, false, dataCfg.getDataGUI("lastCom") == null ? null : dataCfg.getDataGUI("lastCom").value,
+            CStatic.NastavPorty(comboBoxPort, false, dataCfg.getDataGUI("lastCom")?.value,
                 Redas.All.ClassLibrary.Comunication.RedasMeter.RetNamePorts(), "Not found communication ports");
 
             bStart = false; 

@@ -351,7 +351,7 @@ internal static class CStatic
                 {
                     // separátor je zpytek z doby kdy G9-11 se dalo konfigurovat separator .cvs pořadí sloupců
                     // po změně souboru na běžný text, (xls_hlavicka + ic4 , s separátorem ,) je lepší nechat '; '
-                    ustr = string.Format("{0}", str_input.adr) + " ; " + System.DateTime.Now.ToString("yy_MM_dd_HH_mm_ss") + " ; " + string.Format("{0}", str_input.AES);
+                    ustr = str_input.adr + " ; " + System.DateTime.Now.ToString("yy_MM_dd_HH_mm_ss") + " ; " + str_input.AES;
                     tw.WriteLine(ustr);
                     
                 }
