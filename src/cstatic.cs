@@ -82,13 +82,7 @@ internal static class CStatic
                 {
                     object o_ec = errs[i];
 
-                    if (o_ec is CFiles.CErrorBoolConvers)
-                        ret += o_ec.ToString() + strNewLine;
-
-                    if (o_ec is CFiles.CErrorNumberConvers)
-                        ret += o_ec.ToString() + strNewLine;
-
-                    if (o_ec is CFiles.CErrorStringConvers)
+                    if (o_ec is CFiles.CErrorBoolConvers || o_ec is CFiles.CErrorNumberConvers || o_ec is CFiles.CErrorStringConvers)
                         ret += o_ec.ToString() + strNewLine;
 
                     if (i == maxErr && i < errs.Count - 1)
